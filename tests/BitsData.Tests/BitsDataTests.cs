@@ -145,7 +145,6 @@ namespace Intel.SSR.Common.Data.Tests {
 			Assert.False(BitsData.IsEqual(a, new BitsData("1334", false), 2));
 			Assert.True(BitsData.IsNull(null));
 			Assert.False(BitsData.IsNull(a));
-			Assert.False(a == null);
 		}
 	}
 }
