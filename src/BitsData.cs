@@ -275,7 +275,7 @@ namespace Intel.SSR.Common.Data {
 			for (int numbit=startBit; numbit <= endBit; numbit++) {
 				// Bit numbit of data goes to the same bit position here, not shifted down to
 				// startBit. Writing bits 4..7 from 0xF0 sets them all.
-				if (((uint)data & (1 << numbit)) != 0) {
+				if ((data & (1 << numbit)) != 0) {
 					SetBitON(numbit);
 				}else {
 					SetBitOFF(numbit);
